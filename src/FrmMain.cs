@@ -52,17 +52,17 @@ namespace Mosatsu
 
 			screen_size = Screen.PrimaryScreen.Bounds.Size;
 			this.Size = picBottom.Size = picTop.Size = screen_size;
-			AppPath=Path.GetDirectoryName(Assembly.GetExecutingAssembly().GetName().CodeBase);
+			AppPath=Path.GetDirectoryName(Assembly.GetExecutingAssembly().Location);
 			Loadlocalization(CultureInfo.CurrentUICulture.LCID);
 
 			Sound.Stream = new MemoryStream(Resources.rip);
-			ListMenuItem(this.mniModel, new DirectoryInfo(AppPath + "\\Models\\"));
+			ListMenuItem(this.mniModel, new DirectoryInfo(AppPath + "/Models/"));
 			LoadPicture(Resources.Default, Resources.Default2);
 		}
 
 		/// <summary>
 		/// Fills the fallback texts first, so the defaults stay in place when no language file
-		/// exists. The file is looked up by numeric LCID, for example Langs\2052.txt, and must hold
+		/// exists. The file is looked up by numeric LCID, for example Langs/2052.txt, and must hold
 		/// nine lines in the order of LangStr.
 		/// </summary>
 		void Loadlocalization(int LangId)
@@ -71,7 +71,7 @@ namespace Mosatsu
 			LangStr[1] = "folder \"Models\" is empty.";
 			LangStr[2] = "Models";
 			LangStr[4] = "About";
-			string Lang = AppPath + "\\Langs\\" + LangId.ToString() + ".txt";
+			string Lang = AppPath + "/Langs/" + LangId.ToString() + ".txt";
 			if (!File.Exists(Lang)) return;
 
 			StreamReader srLang = new StreamReader(Lang, System.Text.Encoding.UTF8);
@@ -129,16 +129,16 @@ namespace Mosatsu
 		{
 			if (item.Text.ToString() == LangStr[2])/*Models*/
 			{
-				string filePath = AppPath + "\\Models\\" + path + "\\";
+				string filePath = AppPath + "/Models/" + path + "/";
 				if (File.Exists(filePath + "A.jpg") && File.Exists(filePath + "B.jpg"))
 				{
-					curModel[0].Checked = true;
 					if (curModel[1] != null) curModel[1].Checked = false;
+					curModel[0].Checked = true;
 					LoadPicture(new Bitmap(filePath + "A.jpg"), new Bitmap(filePath + "B.jpg"));
 				}
 				else curModel[0] = curModel[1];
 			}
-			else FindRoot((MenuItem)item.Parent, item.Text.ToString() + "\\" + path);
+			else FindRoot((MenuItem)item.Parent, item.Text.ToString() + "/" + path);
 		}
 
 		/// <summary>
@@ -197,6 +197,8 @@ namespace Mosatsu
 		/// </summary>
 		Image Zoom(Image curImage, PictureBox curPic, int Pos)
 		{
+			// Each picture is fitted to the screen, not to the box the previous one left.
+			curPic.Size = screen_size;
 			// The factors are rounded to two decimals, so the fitted size can be a few pixels
 			// short of the box.
 			decimal xPos = Math.Round((decimal)curPic.Size.Width / (decimal)curImage.Size.Width, 2);
