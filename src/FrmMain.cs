@@ -78,6 +78,7 @@ namespace Mosatsu
 			// Each of the nine lines replaces its slot, including slots 3 and 5 to 8, which have
 			// no built-in default.
 			for (int i = 0; i < 9; i++) LangStr[i] = srLang.ReadLine().ToString();
+			srLang.Close();
 
 			mniModel.Text = LangStr[2];
 			mniSound.Text = LangStr[3];
@@ -94,7 +95,8 @@ namespace Mosatsu
 			DirectoryInfo dir = info as DirectoryInfo;
 
 			FileSystemInfo[] fileSystemInfos = dir.GetFileSystemInfos();
-			if (fileSystemInfos.Length == 0) { MessageBox.Show(LangStr[1]); mniModel.Enabled = false; return; }
+			// Only an empty Models folder itself is reported; an empty subfolder just has no submenu.
+			if (fileSystemInfos.Length == 0) { if (toolstripmenuitem == mniModel) { MessageBox.Show(LangStr[1]); mniModel.Enabled = false; } return; }
 
 			// Ordinal name sort, so menu order does not depend on the order the file system
 			// returns entries.
@@ -134,7 +136,8 @@ namespace Mosatsu
 				{
 					if (curModel[1] != null) curModel[1].Checked = false;
 					curModel[0].Checked = true;
-					LoadPicture(new Bitmap(filePath + "A.jpg"), new Bitmap(filePath + "B.jpg"));
+					using (Bitmap imageTop = new Bitmap(filePath + "A.jpg"), imageBottom = new Bitmap(filePath + "B.jpg"))
+						LoadPicture(imageTop, imageBottom);
 				}
 				else curModel[0] = curModel[1];
 			}
@@ -185,7 +188,8 @@ namespace Mosatsu
 
 		void picTop_MouseMove(object sender, MouseEventArgs e)
 		{
-			this.draw1(e.X, e.Y);
+			// Only a held button tears; a bare move after the release does not.
+			if (e.Button != MouseButtons.None) this.draw1(e.X, e.Y);
 		}
 
 		void picTop_MouseUp(object sender, MouseEventArgs e) { Sound.Stop(); }
@@ -214,6 +218,7 @@ namespace Mosatsu
 			curPic.Location = new Point((this.Width - curPic.Width) / 2, (this.Height - curPic.Height) / 2);//使之居中
 			newGraph.DrawImage(curImage, new Rectangle(0, 0, curPic.Width, curPic.Height),
 				new Rectangle(0, 0, curImage.Width, curImage.Height), GraphicsUnit.Pixel);//按照所给区域填充缩放，可能会切除图片部分
+			newGraph.Dispose();
 			return newImage;
 		}
 
@@ -236,6 +241,7 @@ namespace Mosatsu
 
 		void LoadPicture(Image imageTop, Image imageBottom, int Pos)
 		{
+			Image oldTop = picTop.Image, oldBottom = picBottom.Image;
 			picTop.Image = Zoom(imageTop, picTop, Pos);
 			picBottom.Image = Zoom(imageBottom, picBottom, Pos);
 
@@ -250,6 +256,9 @@ namespace Mosatsu
 			// g3 draws into the bottom bitmap itself, so this overlay and every later tear are
 			// baked into it.
 			g3.DrawImage(Resources.zzz, 0,0);
+			// The replaced pictures are released once nothing draws with them.
+			if (oldTop != null) oldTop.Dispose();
+			if (oldBottom != null) oldBottom.Dispose();
 		}
 
 		/// <summary>

@@ -153,13 +153,14 @@ namespace Mosatsu.Tests
 		{
 			WriteModel("Tall", 480, 1280, Color.Lime);
 			WriteModel("Nest/Wide", 1280, 480, Color.Yellow);
+			// An empty subfolder neither shows the empty-Models message nor disables the menu.
 			Directory.CreateDirectory(Path.Combine(AppPath, "Models/Void"));
-			File.WriteAllText(Path.Combine(AppPath, "Models/Void/readme.txt"), "no pictures");
 			try
 			{
 				using (FrmMain form = Start())
 				{
 					MenuItem models = Get<MenuItem>(form, "mniModel");
+					Assert.True(models.Enabled);
 					string[] texts = new string[models.MenuItems.Count];
 					for (int i = 0; i < texts.Length; i++) texts[i] = models.MenuItems[i].Text;
 					Assert.Equal(new string[] { "Nest", "Sample", "Tall", "Void" }, texts);
