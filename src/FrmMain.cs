@@ -161,26 +161,26 @@ namespace Mosatsu
 			// Each stroke starts at width 21 and shrinks by one per mouse move in draw1, so a tear
 			// lasts about 20 moves.
 			this.dw = 21;
-			// With dw at 21, i comes to 10 + (-2..1), giving 8 to 11. j comes to 10 + (2..4),
-			// giving 12 to 14, so the outer square is always larger.
-			int i = this.dw / 2 + (this.rnd.Next(0, 4) - 2);
-			int j = this.dw / 2 + this.rnd.Next(2, 5);
-			this.p1[0].X = e.X - i;
-			this.p1[0].Y = e.Y - i;
-			this.p1[1].X = e.X + i;
-			this.p1[1].Y = e.Y - i;
-			this.p1[2].X = e.X + i;
-			this.p1[2].Y = e.Y + i;
-			this.p1[3].X = e.X - i;
-			this.p1[3].Y = e.Y + i;
-			this.p1b[0].X = e.X - j;
-			this.p1b[0].Y = e.Y - j;
-			this.p1b[1].X = e.X + j;
-			this.p1b[1].Y = e.Y - j;
-			this.p1b[2].X = e.X + j;
-			this.p1b[2].Y = e.Y + j;
-			this.p1b[3].X = e.X - j;
-			this.p1b[3].Y = e.Y + j;
+			// With dw at 21, the inner half side comes to 10 + (-2..1), giving 8 to 11. The outer one
+			// comes to 10 + (2..4), giving 12 to 14, so the outer square is always larger.
+			int inner = this.dw / 2 + (this.rnd.Next(0, 4) - 2);
+			int outer = this.dw / 2 + this.rnd.Next(2, 5);
+			this.p1[0].X = e.X - inner;
+			this.p1[0].Y = e.Y - inner;
+			this.p1[1].X = e.X + inner;
+			this.p1[1].Y = e.Y - inner;
+			this.p1[2].X = e.X + inner;
+			this.p1[2].Y = e.Y + inner;
+			this.p1[3].X = e.X - inner;
+			this.p1[3].Y = e.Y + inner;
+			this.p1b[0].X = e.X - outer;
+			this.p1b[0].Y = e.Y - outer;
+			this.p1b[1].X = e.X + outer;
+			this.p1b[1].Y = e.Y - outer;
+			this.p1b[2].X = e.X + outer;
+			this.p1b[2].Y = e.Y + outer;
+			this.p1b[3].X = e.X - outer;
+			this.p1b[3].Y = e.Y + outer;
 
 			this.draw2(e.X, e.Y);
 			if (mniSound.Checked) Sound.PlayLooping();
@@ -272,24 +272,24 @@ namespace Mosatsu
 			// Once the width has run out, the tear stops until the next MouseDown.
 			if (this.dw <= 1) { Sound.Stop(); return; }  //rip
 
-			int num = this.dw / 2 + (this.rnd.Next(0, 4) - 2);
-			int num2 = num + this.rnd.Next(2, 5);
-			this.p2[0].X = x - num;
-			this.p2[0].Y = y - num;
-			this.p2[1].X = x + num;
-			this.p2[1].Y = y - num;
-			this.p2[2].X = x + num;
-			this.p2[2].Y = y + num;
-			this.p2[3].X = x - num;
-			this.p2[3].Y = y + num;
-			this.p2b[0].X = x - num2;
-			this.p2b[0].Y = y - num2;
-			this.p2b[1].X = x + num2;
-			this.p2b[1].Y = y - num2;
-			this.p2b[2].X = x + num2;
-			this.p2b[2].Y = y + num2;
-			this.p2b[3].X = x - num2;
-			this.p2b[3].Y = y + num2;
+			int inner = this.dw / 2 + (this.rnd.Next(0, 4) - 2);
+			int outer = inner + this.rnd.Next(2, 5);
+			this.p2[0].X = x - inner;
+			this.p2[0].Y = y - inner;
+			this.p2[1].X = x + inner;
+			this.p2[1].Y = y - inner;
+			this.p2[2].X = x + inner;
+			this.p2[2].Y = y + inner;
+			this.p2[3].X = x - inner;
+			this.p2[3].Y = y + inner;
+			this.p2b[0].X = x - outer;
+			this.p2b[0].Y = y - outer;
+			this.p2b[1].X = x + outer;
+			this.p2b[1].Y = y - outer;
+			this.p2b[2].X = x + outer;
+			this.p2b[2].Y = y + outer;
+			this.p2b[3].X = x - outer;
+			this.p2b[3].Y = y + outer;
 			// The branch picks the hull vertices by the direction the square moved relative to the
 			// previous position.
 			if (this.p1[0].X < this.p2[0].X)
@@ -326,17 +326,17 @@ namespace Mosatsu
 
 			this.g3.FillPolygon(tb, this.op);
 			// A fresh brush is taken from the bottom image now that g3 has just changed it.
-			TextureBrush textureBrush2 = new TextureBrush(this.picBottom.Image);
-			this.g1.FillPolygon(textureBrush2, this.opb);
-			textureBrush2.Dispose();
+			TextureBrush screenBrush = new TextureBrush(this.picBottom.Image);
+			this.g1.FillPolygon(screenBrush, this.opb);
+			screenBrush.Dispose();
 
 			// The current square becomes the previous one for the next move.
-			this.p1[0].X = x - num; this.p1[0].Y = y - num; this.p1[1].X = x + num;
-			this.p1[1].Y = y - num; this.p1[2].X = x + num; this.p1[2].Y = y + num;
-			this.p1[3].X = x - num; this.p1[3].Y = y + num;
-			this.p1b[0].X = x - num2; this.p1b[0].Y = y - num2; this.p1b[1].X = x + num2;
-			this.p1b[1].Y = y - num2; this.p1b[2].X = x + num2; this.p1b[2].Y = y + num2;
-			this.p1b[3].X = x - num2; this.p1b[3].Y = y + num2;
+			this.p1[0].X = x - inner; this.p1[0].Y = y - inner; this.p1[1].X = x + inner;
+			this.p1[1].Y = y - inner; this.p1[2].X = x + inner; this.p1[2].Y = y + inner;
+			this.p1[3].X = x - inner; this.p1[3].Y = y + inner;
+			this.p1b[0].X = x - outer; this.p1b[0].Y = y - outer; this.p1b[1].X = x + outer;
+			this.p1b[1].Y = y - outer; this.p1b[2].X = x + outer; this.p1b[2].Y = y + outer;
+			this.p1b[3].X = x - outer; this.p1b[3].Y = y + outer;
 		}
 
 		void draw2(int x, int y)
@@ -345,11 +345,11 @@ namespace Mosatsu
 			x -= this.dw / 2;
 			y -= this.dw / 2;
 			this.g3.FillEllipse(this.tb, new Rectangle(x, y, this.dw, this.dw));
-			TextureBrush textureBrush2 = new TextureBrush(this.picBottom.Image);
+			TextureBrush screenBrush = new TextureBrush(this.picBottom.Image);
 			// The screen circle is 3 pixels wider on every side than the one painted into the
 			// bitmap.
-			this.g1.FillEllipse(textureBrush2, new Rectangle(x - 3, y - 3, dw + 6, dw + 6));
-			textureBrush2.Dispose();
+			this.g1.FillEllipse(screenBrush, new Rectangle(x - 3, y - 3, dw + 6, dw + 6));
+			screenBrush.Dispose();
 		}
 
 		/* Menu */
