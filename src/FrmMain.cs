@@ -28,9 +28,9 @@ namespace Mosatsu
 		System.Drawing.Point[] p1b;
 		System.Drawing.Point[] p2;
 		System.Drawing.Point[] p2b;
-		Graphics g1;
-		Graphics g3;
-		TextureBrush tb;
+		Graphics topGraphics;
+		Graphics bottomGraphics;
+		TextureBrush bottomBrush;
 		SoundPlayer Sound;
 		MenuItem[] curModel = new MenuItem[2];
 		Size screen_size;
@@ -158,8 +158,8 @@ namespace Mosatsu
 
 		void picTop_MouseDown(object sender, MouseEventArgs e)
 		{
-			// Each stroke starts at width 21 and shrinks by one per mouse move in draw1, so a tear
-			// lasts about 20 moves.
+			// Each stroke starts at width 21 and shrinks by one per mouse move in DrawStroke, so a
+			// tear lasts about 20 moves.
 			this.dw = 21;
 			// With dw at 21, the inner half side comes to 10 + (-2..1), giving 8 to 11. The outer one
 			// comes to 10 + (2..4), giving 12 to 14, so the outer square is always larger.
@@ -182,14 +182,14 @@ namespace Mosatsu
 			this.p1b[3].X = e.X - outer;
 			this.p1b[3].Y = e.Y + outer;
 
-			this.draw2(e.X, e.Y);
+			this.DrawDot(e.X, e.Y);
 			if (mniSound.Checked) Sound.PlayLooping();
 		}
 
 		void picTop_MouseMove(object sender, MouseEventArgs e)
 		{
 			// Only a held button tears; a bare move after the release does not.
-			if (e.Button != MouseButtons.None) this.draw1(e.X, e.Y);
+			if (e.Button != MouseButtons.None) this.DrawStroke(e.X, e.Y);
 		}
 
 		void picTop_MouseUp(object sender, MouseEventArgs e) { Sound.Stop(); }
@@ -247,15 +247,15 @@ namespace Mosatsu
 
 			// The cached Graphics and brush are tied to the old images, so they are disposed and
 			// rebuilt every time the pictures change.
-			if (this.g1 != null) this.g1.Dispose();
-			g1 = this.picTop.CreateGraphics();
-			if (this.tb != null) this.tb.Dispose();
-			tb = new TextureBrush(this.picBottom.Image);
-			if (this.g3 != null) this.g3.Dispose();
-			g3 = Graphics.FromImage(this.picBottom.Image);
-			// g3 draws into the bottom bitmap itself, so this overlay and every later tear are
-			// baked into it.
-			g3.DrawImage(Resources.zzz, 0,0);
+			if (this.topGraphics != null) this.topGraphics.Dispose();
+			topGraphics = this.picTop.CreateGraphics();
+			if (this.bottomBrush != null) this.bottomBrush.Dispose();
+			bottomBrush = new TextureBrush(this.picBottom.Image);
+			if (this.bottomGraphics != null) this.bottomGraphics.Dispose();
+			bottomGraphics = Graphics.FromImage(this.picBottom.Image);
+			// bottomGraphics draws into the bottom bitmap itself, so this overlay and every later
+			// tear are baked into it.
+			bottomGraphics.DrawImage(Resources.zzz, 0,0);
 			// The replaced pictures are released once nothing draws with them.
 			if (oldTop != null) oldTop.Dispose();
 			if (oldBottom != null) oldBottom.Dispose();
@@ -266,7 +266,7 @@ namespace Mosatsu
 		/// painted onto the bottom bitmap, and the outer hull is painted on screen over the top
 		/// picture, showing the torn edge.
 		/// </summary>
-		void draw1(int x, int y)
+		void DrawStroke(int x, int y)
 		{
 			this.dw--;
 			// Once the width has run out, the tear stops until the next MouseDown.
@@ -324,10 +324,10 @@ namespace Mosatsu
 				this.opb[3] = this.p2b[3]; this.opb[4] = this.p2b[0]; this.opb[5] = this.p2b[1];
 			}
 
-			this.g3.FillPolygon(tb, this.op);
-			// A fresh brush is taken from the bottom image now that g3 has just changed it.
+			this.bottomGraphics.FillPolygon(bottomBrush, this.op);
+			// A fresh brush is taken from the bottom image, which bottomGraphics has just changed.
 			TextureBrush screenBrush = new TextureBrush(this.picBottom.Image);
-			this.g1.FillPolygon(screenBrush, this.opb);
+			this.topGraphics.FillPolygon(screenBrush, this.opb);
 			screenBrush.Dispose();
 
 			// The current square becomes the previous one for the next move.
@@ -339,16 +339,16 @@ namespace Mosatsu
 			this.p1b[3].X = x - outer; this.p1b[3].Y = y + outer;
 		}
 
-		void draw2(int x, int y)
+		void DrawDot(int x, int y)
 		{
 			// Shifts the point to the top-left corner so the circle is centred on the cursor.
 			x -= this.dw / 2;
 			y -= this.dw / 2;
-			this.g3.FillEllipse(this.tb, new Rectangle(x, y, this.dw, this.dw));
+			this.bottomGraphics.FillEllipse(this.bottomBrush, new Rectangle(x, y, this.dw, this.dw));
 			TextureBrush screenBrush = new TextureBrush(this.picBottom.Image);
 			// The screen circle is 3 pixels wider on every side than the one painted into the
 			// bitmap.
-			this.g1.FillEllipse(screenBrush, new Rectangle(x - 3, y - 3, dw + 6, dw + 6));
+			this.topGraphics.FillEllipse(screenBrush, new Rectangle(x - 3, y - 3, dw + 6, dw + 6));
 			screenBrush.Dispose();
 		}
 
