@@ -53,7 +53,7 @@ namespace Mosatsu
 			screen_size = Screen.PrimaryScreen.Bounds.Size;
 			this.Size = picBottom.Size = picTop.Size = screen_size;
 			AppPath=Path.GetDirectoryName(Assembly.GetExecutingAssembly().Location);
-			Loadlocalization(CultureInfo.CurrentUICulture.LCID);
+			LoadLocalization(CultureInfo.CurrentUICulture.LCID);
 
 			Sound.Stream = new MemoryStream(Resources.rip);
 			ListMenuItem(this.mniModel, new DirectoryInfo(AppPath + "/Models/"));
@@ -65,7 +65,7 @@ namespace Mosatsu
 		/// exists. The file is looked up by numeric LCID, for example Langs/2052.txt, and must hold
 		/// nine lines in the order of LangStr.
 		/// </summary>
-		void Loadlocalization(int LangId)
+		void LoadLocalization(int LangId)
 		{
 			LangStr[0] = "folder \"Models\" not found.";
 			LangStr[1] = "folder \"Models\" is empty.";
@@ -89,14 +89,14 @@ namespace Mosatsu
 			mniPosFill.Text = LangStr[8];
 		}
 
-		void ListMenuItem(MenuItem toolstripmenuitem, FileSystemInfo info)
+		void ListMenuItem(MenuItem menuItem, FileSystemInfo info)
 		{
 			if (!info.Exists) { MessageBox.Show(LangStr[0]); return; }
 			DirectoryInfo dir = info as DirectoryInfo;
 
 			FileSystemInfo[] fileSystemInfos = dir.GetFileSystemInfos();
 			// Only an empty Models folder itself is reported; an empty subfolder just has no submenu.
-			if (fileSystemInfos.Length == 0) { if (toolstripmenuitem == mniModel) { MessageBox.Show(LangStr[1]); mniModel.Enabled = false; } return; }
+			if (fileSystemInfos.Length == 0) { if (menuItem == mniModel) { MessageBox.Show(LangStr[1]); mniModel.Enabled = false; } return; }
 
 			// Ordinal name sort, so menu order does not depend on the order the file system
 			// returns entries.
@@ -115,7 +115,7 @@ namespace Mosatsu
 				{
 					DirectoryInfo childDir = fileSystemInfos[i] as DirectoryInfo;
 					ChildItem[i].Text = fileSystemInfos[i].Name;
-					toolstripmenuitem.MenuItems.Add(ChildItem[i]);
+					menuItem.MenuItems.Add(ChildItem[i]);
 					ListMenuItem(ChildItem[i], new DirectoryInfo(childDir.FullName));//深度优先
 				}
 			}
@@ -205,12 +205,12 @@ namespace Mosatsu
 			curPic.Size = screen_size;
 			// The factors are rounded to two decimals, so the fitted size can be a few pixels
 			// short of the box.
-			decimal xPos = Math.Round((decimal)curPic.Size.Width / (decimal)curImage.Size.Width, 2);
-			decimal yPos = Math.Round((decimal)curPic.Size.Height / (decimal)curImage.Size.Height, 2);
+			decimal xFactor = Math.Round((decimal)curPic.Size.Width / (decimal)curImage.Size.Width, 2);
+			decimal yFactor = Math.Round((decimal)curPic.Size.Height / (decimal)curImage.Size.Height, 2);
 			Size newSize = new Size();
-			if (xPos > yPos) newSize = new Size((int)((decimal)curImage.Size.Width * yPos), curPic.Size.Height);
-			else if (xPos < yPos) newSize = new Size(curPic.Size.Width, (int)((decimal)curImage.Size.Height * xPos));
-			else if (xPos == yPos) newSize = new Size(curPic.Size.Width, curPic.Size.Height);
+			if (xFactor > yFactor) newSize = new Size((int)((decimal)curImage.Size.Width * yFactor), curPic.Size.Height);
+			else if (xFactor < yFactor) newSize = new Size(curPic.Size.Width, (int)((decimal)curImage.Size.Height * xFactor));
+			else if (xFactor == yFactor) newSize = new Size(curPic.Size.Width, curPic.Size.Height);
 			Bitmap newImage = new Bitmap(newSize.Width, newSize.Height);
 			Graphics newGraph = Graphics.FromImage(newImage);
 
