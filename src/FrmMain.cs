@@ -71,13 +71,13 @@ namespace Mosatsu
 			LangStr[1] = "folder \"Models\" is empty.";
 			LangStr[2] = "Models";
 			LangStr[4] = "About";
-			string Lang = AppPath + "/Langs/" + LangId.ToString() + ".txt";
+			string Lang = AppPath + "/Langs/" + LangId + ".txt";
 			if (!File.Exists(Lang)) return;
 
 			StreamReader srLang = new StreamReader(Lang, System.Text.Encoding.UTF8);
 			// Each of the nine lines replaces its slot, including slots 3 and 5 to 8, which have
 			// no built-in default.
-			for (int i = 0; i < 9; i++) LangStr[i] = srLang.ReadLine().ToString();
+			for (int i = 0; i < LangStr.Length; i++) LangStr[i] = srLang.ReadLine().ToString();
 			srLang.Close();
 
 			mniModel.Text = LangStr[2];
@@ -113,10 +113,9 @@ namespace Mosatsu
 				// walks the tree depth first.
 				if (file == null)//folder
 				{
-					DirectoryInfo childDir = fileSystemInfos[i] as DirectoryInfo;
 					ChildItem[i].Text = fileSystemInfos[i].Name;
 					menuItem.MenuItems.Add(ChildItem[i]);
-					ListMenuItem(ChildItem[i], new DirectoryInfo(childDir.FullName));//深度优先
+					ListMenuItem(ChildItem[i], fileSystemInfos[i]);//深度优先
 				}
 			}
 
@@ -129,7 +128,7 @@ namespace Mosatsu
 		/// </summary>
 		void FindRoot(MenuItem item, string path)
 		{
-			if (item.Text.ToString() == LangStr[2])/*Models*/
+			if (item.Text == LangStr[2])/*Models*/
 			{
 				string filePath = AppPath + "/Models/" + path + "/";
 				if (File.Exists(filePath + "A.jpg") && File.Exists(filePath + "B.jpg"))
@@ -141,7 +140,7 @@ namespace Mosatsu
 				}
 				else curModel[0] = curModel[1];
 			}
-			else FindRoot((MenuItem)item.Parent, item.Text.ToString() + "/" + path);
+			else FindRoot((MenuItem)item.Parent, item.Text + "/" + path);
 		}
 
 		/// <summary>
@@ -153,7 +152,7 @@ namespace Mosatsu
 			MenuItem item = (MenuItem)sender;
 			if (curModel[0] != null) curModel[1] = this.curModel[0];
 			curModel[0] = item;
-			FindRoot((MenuItem)item.Parent, item.Text.ToString());
+			FindRoot((MenuItem)item.Parent, item.Text);
 		}
 
 		void picTop_MouseDown(object sender, MouseEventArgs e)
@@ -205,11 +204,11 @@ namespace Mosatsu
 			curPic.Size = screen_size;
 			// The factors are rounded to two decimals, so the fitted size can be a few pixels
 			// short of the box.
-			decimal xFactor = Math.Round((decimal)curPic.Size.Width / (decimal)curImage.Size.Width, 2);
-			decimal yFactor = Math.Round((decimal)curPic.Size.Height / (decimal)curImage.Size.Height, 2);
+			decimal xFactor = Math.Round((decimal)curPic.Size.Width / curImage.Size.Width, 2);
+			decimal yFactor = Math.Round((decimal)curPic.Size.Height / curImage.Size.Height, 2);
 			Size newSize = new Size();
-			if (xFactor > yFactor) newSize = new Size((int)((decimal)curImage.Size.Width * yFactor), curPic.Size.Height);
-			else if (xFactor < yFactor) newSize = new Size(curPic.Size.Width, (int)((decimal)curImage.Size.Height * xFactor));
+			if (xFactor > yFactor) newSize = new Size((int)(curImage.Size.Width * yFactor), curPic.Size.Height);
+			else if (xFactor < yFactor) newSize = new Size(curPic.Size.Width, (int)(curImage.Size.Height * xFactor));
 			else if (xFactor == yFactor) newSize = new Size(curPic.Size.Width, curPic.Size.Height);
 			Bitmap newImage = new Bitmap(newSize.Width, newSize.Height);
 			Graphics newGraph = Graphics.FromImage(newImage);
@@ -229,7 +228,7 @@ namespace Mosatsu
 				LoadPicture(Resources.Default, Resources.Default2);
 				return;
 			}
-			FindRoot((MenuItem)item.Parent, item.Text.ToString());
+			FindRoot((MenuItem)item.Parent, item.Text);
 		}
 
 		void LoadPicture(Image imageTop, Image imageBottom)
